@@ -12,6 +12,8 @@ using TorneTec.Hbc.Data;
 
 namespace torneTec.EIF.Importer.SREC
 {
+    using Container = torneTec.EIF.Container.Container;
+
     /// <summary>
     /// Imports an S-record file from a location into memory, after preparing the segment, memory,
     /// symbol and parameter handlers that are available.
@@ -157,7 +159,7 @@ namespace torneTec.EIF.Importer.SREC
                 iMessage.AddMessage(MessageType.ERROR, "torneTec.EIF.Importer.Srec",
                     "torneTec.EIF.Importer.Srec.ImportError",
                             "Not able to import '{0}'", location.GetLocation());
-                Console.WriteLine("Importer.Srec: Was not able to import srec location '{0}",
+                Console.WriteLine("Importer.Srec: Was not able to import srec location '{0}'",
                     location.GetLocation());
                 Console.WriteLine("Importer.Srec: Error Message: '{0}'", e.Message);
             }
