@@ -32,14 +32,14 @@ namespace torneTec.EIF.Tools
                 byte[] bytes = line.Length >= 4 && line.Length % 2 == 0 && line[0] == 'S' &&
                     line.Skip(1).All(Uri.IsHexDigit) ? Convert.FromHexString(line.Substring(2)) : null;
                 if (bytes == null || bytes[0] != bytes.Length - 1 || bytes.Length < addressLength + 2 ||
-                    (byte)~bytes.Take(bytes.Length - 1).Sum(b => b) != bytes[bytes.Length - 1])
+                    (byte)~bytes[..^1].Sum(b => b) != bytes[^1])
                 {
                     throw new FormatException($"Not a valid S-record: '{line}'");
                 }
                 if (addressLength > 0)
                 {
                     uint address = bytes.Skip(1).Take(addressLength).Aggregate(0u, (a, b) => a << 8 | b);
-                    byte[] data = bytes.Skip(1 + addressLength).Take(bytes.Length - addressLength - 2).ToArray();
+                    byte[] data = bytes[(1 + addressLength)..^1];
                     handle.Get<IMemory>()?.Write(area, address, data, flags);
                 }
             }
